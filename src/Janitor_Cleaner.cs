@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Janitor_Cleaner : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Litter : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
