@@ -55,7 +55,7 @@ public static class Game
         text += $"janitor {janitor.transform.position} facing {janitor.GFX.eulerAngles.y:0}, camera {pivot.transform.eulerAngles.y:0}"
             + $" at {pivot.cam.GetCinemachineComponent<CinemachineTransposer>().m_FollowOffset}, litter {meter.percentage.text}"
             + $", kids alive {Object.FindObjectsOfType<Kid_Patrol>().Count(k => k.GetComponent<Collider>().enabled)}";
-        if (KidsHandler.instance.closeUpCam.activeSelf) text += $", close-up, time x{Time.timeScale}";
+        if (Object.FindObjectOfType<KidsHandler>().closeUpCam.activeSelf) text += $", close-up, time x{Time.timeScale}";
         if (meter.winScreen.enabled) text += ", WIN screen";
         return text + (meter.loseScreen.enabled ? ", LOSE screen" : "");
     }
@@ -117,12 +117,12 @@ public static class Game
         meter.winScreen.enabled = meter.loseScreen.enabled = false;
         meter.nextLevel = "Title";
 
-        foreach (var (x, z) in new[] { (6, 6), (10, 6), (6, 10), (10, 10) })
+        foreach (var (x, z) in new[] { (4, 4), (16, 4), (4, 16), (16, 16) })
             new GameObject("Desk").AddComponent<Desk>().transform.position = new Vector3(x, 0, z);
         for (int i = 1; i <= 2; i++)
         {
             var kid = new GameObject("Kid " + i) { tag = "Kid" };
-            kid.transform.position = new Vector3(6 + 2 * i, 0, 8);
+            kid.transform.position = new Vector3(8 + 2 * i, 0, 10);
             kid.AddComponent<NavMeshAgent>();
             kid.AddComponent<AudioSource>();
             kid.AddComponent<Collider>();

@@ -100,6 +100,7 @@ public class Kid_Patrol : MonoBehaviour
 
     public void Die()
     {
+        StopAllCoroutines();
         audioSource.PlayOneShot(KidsHandler.instance.kidDeathSound);
         agent.isStopped = true;
         dead = true;

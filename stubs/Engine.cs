@@ -8,11 +8,9 @@ namespace UnityEngine;
 
 public static class Engine
 {
-    internal class Routine { public MonoBehaviour owner; public IEnumerator steps; }
-
-    internal static List<GameObject> objects = new List<GameObject>();
-    internal static List<Routine> routines = new List<Routine>();
-    static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+    internal static List<GameObject> objects = new();
+    internal static List<(MonoBehaviour owner, IEnumerator steps)> routines = new();
+    static HashSet<(Collider, Collider)> contacts = new();
 
     // Components on active objects of the scene, enabled where they can be.
     internal static IEnumerable<Component> Live() =>
@@ -26,7 +24,7 @@ public static class Engine
 
     internal static void Start(MonoBehaviour owner, IEnumerator steps)
     {
-        if (steps.MoveNext()) routines.Add(new Routine { owner = owner, steps = steps });
+        if (steps.MoveNext()) routines.Add((owner, steps));
     }
 
     // One frame: Start, Update, agents and animations, trigger contacts, coroutines, then a scene load asked for.
@@ -40,13 +38,12 @@ public static class Engine
         foreach (var b in Live().OfType<MonoBehaviour>()) b.Send("Update");
         foreach (var c in Live()) c.Tick();
         Touch();
+        routines.RemoveAll(r => r.owner.destroyed);
         foreach (var r in routines.ToArray())
         {
-            if (!routines.Contains(r)) continue;
-            if (r.owner.destroyed || (r.steps.Current is WaitUntil w && !w.done())) continue;
+            if (!routines.Contains(r) || (r.steps.Current is WaitUntil w && !w.done())) continue;
             if (!r.steps.MoveNext()) routines.Remove(r);
         }
-        routines.RemoveAll(r => r.owner.destroyed);
         Input.down.Clear();
         SceneManagement.SceneManager.LoadPending();
     }
@@ -121,10 +118,10 @@ public class CharacterController : Component
 // Each clip lists its animation events: a delay in seconds and the method sent to the Animator's object.
 public class Animator : Behaviour
 {
-    public Dictionary<string, (float delay, string method)[]> clips = new Dictionary<string, (float, string)[]>();
-    public Dictionary<string, object> values = new Dictionary<string, object>();
-    List<(float delay, string method)> events = new List<(float, string)>();
-    HashSet<string> played = new HashSet<string>();
+    public Dictionary<string, (float delay, string method)[]> clips = new();
+    public Dictionary<string, object> values = new();
+    List<(float delay, string method)> events = new();
+    HashSet<string> played = new();
 
     public void SetFloat(string name, float value) => values[name] = value;
     public void SetBool(string name, bool value) => values[name] = value;

@@ -11,11 +11,7 @@ namespace UnityEngine.AI
         public bool isStopped;
         Vector3? target;
 
-        public Vector3 destination
-        {
-            get { return target ?? transform.position; }
-            set { target = value; }
-        }
+        public Vector3 destination { get => target ?? transform.position; set => target = value; }
 
         public float remainingDistance => Vector3.Distance(destination, transform.position);
 
@@ -39,7 +35,7 @@ namespace UnityEngine.SceneManagement
     // The host registers the scenes of the build by name, each with the method that builds it.
     public static class SceneManager
     {
-        public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        public static Dictionary<string, Action> scenes = new();
         static string active, pending;
 
         public static Scene GetActiveScene() => new Scene { name = active };

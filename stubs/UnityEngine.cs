@@ -41,7 +41,7 @@ public class GameObject : Object
     public int layer;
     public bool activeSelf { get; private set; } = true;
     public readonly Transform transform;
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
 
     // A prefab is a template outside the scene, as the editor keeps it.
     public GameObject(string name, bool prefab = false)
@@ -118,11 +118,7 @@ public class Transform : Component
     public Quaternion rotation;
     public Transform parent;
 
-    public Vector3 eulerAngles
-    {
-        get { return new Vector3(0, rotation.yaw, 0); }
-        set { rotation = Quaternion.Euler(0, value.y, 0); }
-    }
+    public Vector3 eulerAngles { get => new Vector3(0, rotation.yaw, 0); set => rotation = Quaternion.Euler(0, value.y, 0); }
 
     public void Rotate(float x, float y, float z) => rotation = Quaternion.Euler(0, rotation.yaw + y, 0);
 }
@@ -173,7 +169,7 @@ public static class Mathf
 
 public static class Random
 {
-    static readonly System.Random random = new System.Random();
+    static readonly System.Random random = new();
     public static int Range(int min, int max) => random.Next(min, max);
     public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 }
@@ -183,8 +179,8 @@ public enum KeyCode { LeftArrow, RightArrow }
 // The host sets the keys held, the keys that went down this frame, and the axes.
 public static class Input
 {
-    public static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>();
-    public static Dictionary<string, float> axes = new Dictionary<string, float>();
+    public static HashSet<string> held = new(), down = new();
+    public static Dictionary<string, float> axes = new();
 
     public static bool GetKey(string key) => held.Contains(key);
     public static bool GetKey(KeyCode key) => GetKey(key == KeyCode.LeftArrow ? "left" : "right");
