@@ -50,8 +50,7 @@ public static class Engine
 
     internal static void Load(Action build)
     {
-        objects.ForEach(o => o.destroyed = true);
-        objects.Clear();
+        objects.ToList().ForEach(Object.Destroy);
         routines.Clear();
         contacts.Clear();
         build();
