@@ -42,7 +42,7 @@ public class Kid_Patrol : MonoBehaviour
         makingDecision = false;
         yield return new WaitForSeconds(2f);
         HidingSpot newHidingSpot = KidsHandler.instance.newHidingSpot();
-        while (hidingSpot == newHidingSpot)
+        for (int i = 0; hidingSpot == newHidingSpot && i < 50; i++)
         {
             newHidingSpot = KidsHandler.instance.newHidingSpot();
         }

@@ -97,6 +97,9 @@ public class JobTests
         Game.Play("3.5");
         Assert.NotSame(meter, Find<LitterHandler>());
         Assert.Equal("10%", Meter);
+        Object.Destroy(Kids[1].gameObject);
+        KidsHandler.instance.hidingSpots = new HidingSpot[] { Find<Desk>() };
+        Assert.True(System.Threading.Tasks.Task.Run(() => Game.Play("12")).Wait(9000));
     }
 
     [Fact]
