@@ -50,8 +50,7 @@ public class GameStarter : MonoBehaviour
             string str = textString[i];
             for (int j = 0; j < str.Length; j++)
             {
-                char chr = str[j];
-                text.text += chr;
+                text.text += str[j];
 
                 if (textDone)
                 {
