@@ -49,9 +49,9 @@ public class KidsHandler : MonoBehaviour
         litterHandler.AddLitter(newLitter);
     }
 
-    public void CleanDirt(GameObject gameObject)
+    public void CleanDirt(GameObject dirt)
     {
-        Litter litter = gameObject.GetComponent<Litter>();
+        Litter litter = dirt.GetComponent<Litter>();
         litterHandler.CleanLitter(litter);
     }
 
