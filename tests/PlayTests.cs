@@ -6,8 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job played through the scenes that example/ builds, with the input lines a player gives it.
-public class JobTests
+// The game played through the scenes that example/ builds, with the input lines a player gives it.
+public class PlayTests
 {
     static T Find<T>() => Object.FindObjectOfType<T>();
     static string Meter => Find<LitterHandler>().percentage.text;
